@@ -251,9 +251,10 @@ namespace UnityEngine
 					Call(b, "Start", null, false, false);
 				}
 			}
-			foreach (MonoBehaviour b in behaviours.ToList())
+			// What is shown during this pass gets its first Update next frame.
+			foreach (MonoBehaviour b in behaviours.Where(Live).ToList())
 			{
-				if (b.started && b.enabled && !b.go.destroyed && b.go.activeInHierarchy) Call(b, "Update", null, false, false);
+				if (Live(b)) Call(b, "Update", null, false, false);
 			}
 			foreach (Routine r in sRoutines.ToList())
 			{
@@ -267,6 +268,8 @@ namespace UnityEngine
 			sDestroy.Clear();
 			if (sPendingScene >= 0) LoadPending();
 		}
+
+		static bool Live(MonoBehaviour b) => b.started && b.enabled && !b.go.destroyed && b.go.activeInHierarchy;
 
 		public static void RunFrames(int count)
 		{
