@@ -79,7 +79,7 @@ public abstract class Play : IDisposable {
 
 	protected static void Swipe(string on, string dir) {
 		Engine.Swipe(on == null ? new Vector2(360, 640) : Engine.ScreenPoint(GameObject.Find(on)), dir);
-		Engine.RunSeconds(1.5f);
+		Engine.RunSeconds(2);
 	}
 
 	protected static void Tap(string on) {
