@@ -154,6 +154,8 @@ public class GameUI : MonoBehaviour
 
     public bool isInterLoaded()
     {
+        if (Gaminfo.asdfgh > 0) return false;
+
         return mInterstitial.IsLoaded();
     }
 

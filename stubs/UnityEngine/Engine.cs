@@ -395,6 +395,8 @@ namespace UnityEngine
 			Frame();
 		}
 
+		public static void Axis(string name, float value) { Input.axes[name] = value; }
+
 		public static void Key(KeyCode key)
 		{
 			Input.keys.Add(key);

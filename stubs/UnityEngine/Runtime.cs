@@ -37,7 +37,7 @@ namespace UnityEngine
 	{
 		internal static readonly List<Touch> touches = new List<Touch>();
 		internal static readonly List<KeyCode> keys = new List<KeyCode>();
-		public static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
+		internal static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
 
 		public static int touchCount => touches.Count;
 		public static Vector3 mousePosition;
