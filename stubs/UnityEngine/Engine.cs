@@ -222,7 +222,6 @@ namespace UnityEngine
 					r.wait = () => Time.time >= until - 1e-4f;
 				}
 				else if (y is AsyncOperation op) r.wait = () => op.isDone;
-				else if (y is Coroutine c) r.wait = () => c.done;
 				else r.wait = null;
 				return;
 			}

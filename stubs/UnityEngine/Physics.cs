@@ -55,9 +55,7 @@ namespace UnityEngine
 	public class Collision
 	{
 		public GameObject gameObject { get; }
-		public Collider collider { get; }
-
-		public Collision(Collider other) { collider = other; gameObject = other.gameObject; }
+		public Collision(Collider other) { gameObject = other.gameObject; }
 	}
 
 	public static class Physics
@@ -154,7 +152,6 @@ namespace UnityEngine
 				{
 					best = top;
 					hit.collider = c;
-					hit.point = new Vector3(ray.origin.x, top, ray.origin.z);
 				}
 			}
 			return hit.collider != null;

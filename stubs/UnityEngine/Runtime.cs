@@ -130,8 +130,6 @@ namespace UnityEngine
 
 	public static class Screen
 	{
-		public static int width => 720;
-		public static int height => 1280;
 		public static int sleepTimeout = SleepTimeout.SystemSetting;
 	}
 
@@ -221,10 +219,9 @@ namespace UnityEngine
 
 	public class ParticleSystem : Component
 	{
-		public bool isPlaying { get; private set; }
+		public bool playing { get; private set; }
 
-		public void Play() { isPlaying = true; }
-		public void Stop() { isPlaying = false; }
+		public void Play() { playing = true; }
 	}
 
 	public class Animator : Behaviour
@@ -242,15 +239,10 @@ namespace UnityEngine
 	public class AudioSource : Behaviour
 	{
 		public AudioClip clip;
-		public bool isPlaying { get; private set; }
 
-		public void Play()
-		{
-			isPlaying = true;
-			Engine.Print("sound: " + clip?.name);
-		}
+		public void Play() { Engine.Print("sound: " + clip?.name); }
 
-		public void Stop() { isPlaying = false; }
+		public void Stop() { }
 	}
 }
 

@@ -52,7 +52,6 @@ namespace UnityEngine.UI
 	public class Text : Behaviour
 	{
 		public string text = "";
-		public Color color = Color.white;
 	}
 
 	public struct ColorBlock
