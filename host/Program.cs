@@ -44,7 +44,11 @@ public static class Program {
 				}
 				return words.Length == 3 && Point(arg, p => Engine.Swipe(p, words[2]));
 			case "click":
-				return arg != null && (Engine.Click(arg) || true);
+				if (arg == null) {
+					return false;
+				}
+				Engine.Click(arg);
+				return true;
 			case "key":
 				if (arg != "escape") {
 					return false;
