@@ -58,10 +58,7 @@ public class GameTests : Play {
 		Gaminfo.openlevel[0] = 1;
 		StartGame(0, 1);
 		Engine.RunSeconds(55);
-		GameObject.Find("GameUI").SendMessage("MoveBall", "1");
-		Engine.RunSeconds(2);
-		GameObject.Find("GameUI").SendMessage("MoveBall", "4");
-		Engine.RunSeconds(3);
+		FinishSimpleStage2();
 		Assert.True(Shown(UI + "Result/window/Star2"));
 		Assert.False(Shown(UI + "Result/window/Star3"));
 		Assert.Equal(2, PlayerPrefs.GetInt("0_1"));

@@ -80,10 +80,7 @@ public class TitleTests : Play {
 		Open("title");
 		Assert.Contains("banner hidden", Engine.log);
 		StartGame(0, 1);
-		GameObject.Find("GameUI").SendMessage("MoveBall", "1");
-		Engine.RunSeconds(2);
-		GameObject.Find("GameUI").SendMessage("MoveBall", "4");
-		Engine.RunSeconds(3);
+		FinishSimpleStage2();
 		Assert.True(Shown("Canvas/GameUI/Result"));
 		Assert.DoesNotContain("interstitial requested", Engine.log);
 		Assert.Empty(Engine.errors);
