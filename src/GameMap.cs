@@ -4,7 +4,7 @@ using UnityEngine;
 /// Builds the stage of Gaminfo.gamemode and Gaminfo.mapno on the grid that Ball3d and TrailBall
 /// reckon with: cell (x, y) centres at x = -3.6 + (2+3x)*unit, z = 3.9 - (2+3y)*unit, 2-unit cells
 /// between 1-unit grid lines. Walls are named side_x_y, as Ball3d parses them. In the moving maze
-/// a tap on the rotating wall turns it.
+/// a tap on the rotating wall turns it; in the tutorial only while its move is a turn.
 /// </summary>
 public class GameMap : MonoBehaviour {
 	public GameObject ball;
@@ -22,6 +22,7 @@ public class GameMap : MonoBehaviour {
 	private MapDesign mMap;
 	private float mUnit;
 	private GameObject mMovingWall;
+	private int mTurns;
 
 	void Start () {
 		mMap = new MapDesign();
@@ -98,7 +99,10 @@ public class GameMap : MonoBehaviour {
 		Touch touch = Input.GetTouch(0);
 		RaycastHit hit;
 		if (touch.phase == TouchPhase.Began && Physics.Raycast(Camera.main.ScreenPointToRay(touch.position), out hit)) {
-			if (hit.transform.tag == "MovingWall") {
+			// The tutorial (level 1 stage 1) takes a tap only at its turn steps, the 0s that lead Gaminfo.td[4].
+			bool tutorial = Gaminfo.levelselect == 0 && Gaminfo.stageselect == 0;
+			if (hit.transform.tag == "MovingWall" && (!tutorial || Gaminfo.td[4][mTurns] == 0)) {
+				mTurns++;
 				ball.GetComponent<Ball3d>().UpdateWall();
 				PlaceMovingWall();
 			}

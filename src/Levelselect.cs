@@ -34,14 +34,14 @@ public class Levelselect : MonoBehaviour {
 		Debug.Log("Level select gamemode=" + Gaminfo.gamemode);
 
 		// openlevel counts cleared stages across the whole mode. Subtracting each level's stage
-		// count finds the first level that is not finished. For example with counts {10,10} and 15
-		// cleared, level 0 leaves 5 and level 1 goes to -5, so level=1. If every level is
-		// exceeded, level stays 0.
+		// count finds the first level that is not finished. For example with counts {10,10} and 10
+		// cleared, level 0 leaves 0 and level 1 goes to -10, so level=1. Once every level is
+		// finished, the last level stays open.
 		int openlevel = Gaminfo.openlevel[Gaminfo.gamemode];
 		int level = 0;
 		for (int i = 0; i < Gaminfo.gm[Gaminfo.gamemode].Length; i++) {
 			openlevel -= Gaminfo.gm[Gaminfo.gamemode][i];
-			if (openlevel<=0) {
+			if (openlevel<0 || i==Gaminfo.gm[Gaminfo.gamemode].Length-1) {
 				level = i; break;
 			}
 		}

@@ -1,6 +1,7 @@
 // Stand-ins for the outside services, which cannot be had here:
-// - GoogleMobileAds: serves blank ads. A banner loads on the next frame after LoadAd, then shows;
-//   an interstitial is ready from the frame after LoadAd and Show uses it up. Both print.
+// - GoogleMobileAds: serves blank ads. A banner loads on the next frame after LoadAd, then shows
+//   unless the game hid it first; an interstitial is ready from the frame after LoadAd and Show
+//   uses it up. Both print.
 // - GooglePlayGames: keeps its configuration; there is no sign-in service (Social.localUser
 //   refuses, see Runtime.cs).
 // - MiniJSON: hands on to System.Text.Json.
@@ -38,6 +39,7 @@ namespace GoogleMobileAds.Api
 		public event EventHandler<EventArgs> OnAdLoaded;
 		public event EventHandler<AdFailedToLoadEventArgs> OnAdFailedToLoad;
 		public bool visible { get; private set; }
+		bool mHidden;
 
 		public BannerView(string adUnitId, AdSize size, AdPosition position) { }
 
@@ -46,7 +48,7 @@ namespace GoogleMobileAds.Api
 			Engine.Print("banner requested");
 			Engine.Later(() => {
 				Engine.Print("banner loaded");
-				Show();
+				if (!mHidden) Show();
 				OnAdLoaded?.Invoke(this, EventArgs.Empty);
 			});
 		}
@@ -60,6 +62,7 @@ namespace GoogleMobileAds.Api
 		public void Hide()
 		{
 			visible = false;
+			mHidden = true;
 			Engine.Print("banner hidden");
 		}
 	}

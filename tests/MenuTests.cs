@@ -8,18 +8,29 @@ public class MenuTests : Play {
 
 	[Fact]
 	public void ModeSelectListsLevelsWithProgressAndLocks() {
-		PlayerPrefs.SetInt("mode0", 105);
+		PlayerPrefs.SetInt("mode0", 100);
 		Open("menu");
 		Click("Canvas/Gamemode/Menu1");
 		Assert.False(Shown("Canvas/Gamemode"));
 		Assert.Equal(10, Engine.Path("Canvas/LevelSelect/ScrollView/panel").transform.childCount);
 		Assert.Equal("Level 01", Text(Levels + "0/Text"));
 		Assert.Equal("100/100", Text(Levels + "0/Progress"));
-		Assert.Equal("5/100", Text(Levels + "1/Progress"));
+		Assert.Equal("0/100", Text(Levels + "1/Progress"));
 		Assert.False(Shown(Levels + "1/lock"));
 		Assert.Equal("0/100", Text(Levels + "2/Progress"));
 		Assert.True(Shown(Levels + "2/lock"));
 		Assert.False(Engine.Click(Levels + "2"));
+		Click(Levels + "1");
+		Assert.Equal("Unlocked(Clone)", Engine.Path(Stages + "0").name);
+
+		// Every level finished: the last one stays open.
+		PlayerPrefs.SetInt("mode0", 970);
+		Click("Canvas/StageSelect/Back");
+		Click("Canvas/LevelSelect/Back");
+		Click("Canvas/Gamemode/Menu1");
+		Assert.Equal("100/100", Text(Levels + "8/Progress"));
+		Assert.Equal("70/70", Text(Levels + "9/Progress"));
+		Assert.False(Shown(Levels + "9/lock"));
 		Assert.Empty(Engine.errors);
 	}
 

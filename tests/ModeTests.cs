@@ -113,6 +113,10 @@ public class ModeTests : Play {
 				Click(UI + "BombMenu/Bomb1");
 			} else {
 				Tap("movingwall");
+				if (step == 2) {
+					// A fourth tap, past the tutorial's turns, is ignored.
+					Tap("movingwall");
+				}
 			}
 		}
 		Engine.RunSeconds(1);

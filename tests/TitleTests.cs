@@ -75,10 +75,13 @@ public class TitleTests : Play {
 		Assert.Equal(1, Engine.Path("AdMgr").GetComponent<AdManager>().checkLoad());
 		Assert.Equal(new[] { "banner requested", "banner loaded", "banner shown" }, Engine.log.FindAll(l => l.StartsWith("banner")));
 
-		PlayerPrefs.SetInt("asdfgh", 1);
+		Open("menu");
+		GameObject.Find("Gamemode").SendMessage("CBBuyItemResult", "maze_item01");
 		Restart();
 		Open("title");
-		Assert.Contains("banner hidden", Engine.log);
+		Assert.Equal(new[] { "banner requested", "banner hidden", "banner loaded" }, Engine.log.FindAll(l => l.StartsWith("banner")));
+		Open("menu");
+		Assert.False(Shown("Canvas/Gamemode/RemoveAds"));
 		StartGame(0, 1);
 		FinishSimpleStage2();
 		Assert.True(Shown("Canvas/GameUI/Result"));
