@@ -240,6 +240,7 @@ public static class Scenes {
 		new GameObject("smoke1_alpha", typeof(ParticleSystem)).transform.SetParent(ball.transform);
 		b.ExplodEff = new GameObject(name + "Explosion");
 		new GameObject("Particle System", typeof(ParticleSystem)).transform.SetParent(b.ExplodEff.transform);
+		b.ExplodEff.SetActive(false);
 		b.UIRoot = ui;
 		b.moveForce = 230f;
 		ball.SetActive(active);

@@ -2,8 +2,8 @@
 // - GoogleMobileAds: serves blank ads. A banner loads on the next frame after LoadAd, then shows
 //   unless the game hid it first; an interstitial is ready from the frame after LoadAd and Show
 //   uses it up. Both print.
-// - GooglePlayGames: keeps its configuration; there is no sign-in service (Social.localUser
-//   refuses, see Runtime.cs).
+// - GooglePlayGames: takes the game's set-up calls (DebugLogEnabled is a plain field) and keeps no
+//   configuration; there is no sign-in service (Social.localUser refuses, see Runtime.cs).
 // - MiniJSON: hands on to System.Text.Json.
 // - GUIAnimator: the scripts import the namespace and use nothing from it.
 using System;
@@ -29,10 +29,7 @@ namespace GoogleMobileAds.Api
 
 	public enum AdPosition { Top, Bottom }
 
-	public class AdFailedToLoadEventArgs : EventArgs
-	{
-		public string Message;
-	}
+	public class AdFailedToLoadEventArgs : EventArgs { }
 
 	public class BannerView
 	{
@@ -107,17 +104,11 @@ namespace GooglePlayGames
 
 	public class PlayGamesPlatform
 	{
-		public static PlayGamesClientConfiguration configuration;
 		public static bool DebugLogEnabled;
-		public static PlayGamesPlatform Instance;
 
-		public static void InitializeInstance(PlayGamesClientConfiguration config) { configuration = config; }
+		public static void InitializeInstance(PlayGamesClientConfiguration config) { }
 
-		public static PlayGamesPlatform Activate()
-		{
-			Instance = new PlayGamesPlatform();
-			return Instance;
-		}
+		public static PlayGamesPlatform Activate() => new PlayGamesPlatform();
 	}
 }
 

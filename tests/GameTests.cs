@@ -28,6 +28,7 @@ public class GameTests : Play {
 		AssertCell(0, 0, ball);
 		Assert.Equal(new Vector3(-2.7f, 0.5f, 3f), ball.transform.position);
 		Assert.Equal(1, Gaminfo.goalCount);
+		Assert.False(Shown("Ball2Explosion"));
 		Assert.Empty(Engine.errors);
 	}
 

@@ -64,12 +64,11 @@ public abstract class Play : IDisposable {
 		return Engine.Path("Ball").GetComponent<Ball3d>();
 	}
 
-	// Simple maze map1 played to its result: right to the wall, then down over the last goal.
+	// Simple maze map1 played to its result: a swipe right to the wall, then down over the last goal.
 	protected static void FinishSimpleStage2() {
-		GameObject.Find("GameUI").SendMessage("MoveBall", "1");
-		Engine.RunSeconds(2);
-		GameObject.Find("GameUI").SendMessage("MoveBall", "4");
-		Engine.RunSeconds(3);
+		Swipe(null, "right");
+		Swipe(null, "down");
+		Engine.RunSeconds(1);
 	}
 
 	protected static bool Shown(string path) => Engine.Path(path) != null;

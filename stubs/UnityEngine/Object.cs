@@ -135,10 +135,7 @@ namespace UnityEngine
 		public override string name { get => go.name; set => go.name = value; }
 
 		public T GetComponent<T>() => go.GetComponent<T>();
-		public T[] GetComponents<T>() => go.GetComponents<T>();
 		public T[] GetComponentsInChildren<T>() => go.GetComponentsInChildren<T>();
-		public void SendMessage(string methodName) { go.SendMessage(methodName); }
-		public void SendMessage(string methodName, object value) { go.SendMessage(methodName, value); }
 
 		internal Component Copy() => (Component)MemberwiseClone();
 	}
@@ -218,7 +215,7 @@ namespace UnityEngine
 		// With the anchors together, the size is what lies between the two offsets.
 		public Vector2 offsetMin { get => mOffsetMin; set { mOffsetMin = value; sizeDelta = mOffsetMax - value; } }
 		public Vector2 offsetMax { get => mOffsetMax; set { mOffsetMax = value; sizeDelta = value - mOffsetMin; } }
-		public Rect rect => new Rect(0, 0, sizeDelta.x, sizeDelta.y);
+		public Rect rect => new Rect { height = sizeDelta.y };
 
 		internal override void CopyTo(Transform t)
 		{

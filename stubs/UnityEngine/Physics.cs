@@ -177,7 +177,7 @@ namespace UnityEngine
 	{
 		public static Camera main { get; } = new Camera();
 
-		public Ray ScreenPointToRay(Vector3 pos) => new Ray(new Vector3((pos.x - 360) / 100, 100, (pos.y - 640) / 100), Vector3.down);
+		public Ray ScreenPointToRay(Vector3 pos) => new Ray { origin = new Vector3((pos.x - 360) / 100, 100, (pos.y - 640) / 100) };
 		public Vector3 ScreenToWorldPoint(Vector3 pos) => new Vector3((pos.x - 360) / 100, (pos.y - 640) / 100, 0);
 		public Vector3 WorldToScreenPoint(Vector3 pos) => new Vector3(pos.x * 100 + 360, pos.z * 100 + 640, 0);
 	}

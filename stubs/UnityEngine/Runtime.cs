@@ -219,9 +219,7 @@ namespace UnityEngine
 
 	public class ParticleSystem : Component
 	{
-		public bool playing { get; private set; }
-
-		public void Play() { playing = true; }
+		public void Play() { }
 	}
 
 	public class Animator : Behaviour
