@@ -164,7 +164,7 @@ public class Ball : MonoBehaviour
 			sprite_renderer.color = new Color(sprite_renderer.color.r, sprite_renderer.color.g, sprite_renderer.color.b, alpha);
 			alpha -= 0.25f;
 
-			gameObject.transform.localScale -= new Vector3(0.05f, 0.05f, 1);
+			gameObject.transform.localScale -= new Vector3(0.05f, 0.05f, 0);
 		}
 		sprite_renderer.color = new Color(sprite_renderer.color.r, sprite_renderer.color.g, sprite_renderer.color.b, 0.0f);
 

@@ -240,7 +240,7 @@ public class Ball3d : MonoBehaviour {
 					}
 				}
 
-				if(isTutorial && mTutorialStep < Gaminfo.td[Gaminfo.gamemode].Length) {
+				if(isTutorial && mTutorialStep < Gaminfo.td[Gaminfo.gamemode].Length - 1) {
 					mTutorialStep++;
 					mTutorialDir = Gaminfo.td[Gaminfo.gamemode][mTutorialStep];
 					UIRoot.SendMessage("SetTutorial", ""+mTutorialStep);
@@ -283,7 +283,7 @@ public class Ball3d : MonoBehaviour {
 					}
 				}
 
-				if(isTutorial && mTutorialStep < Gaminfo.td[Gaminfo.gamemode].Length) {
+				if(isTutorial && mTutorialStep < Gaminfo.td[Gaminfo.gamemode].Length - 1) {
 					mTutorialStep++;
 					mTutorialDir = Gaminfo.td[Gaminfo.gamemode][mTutorialStep];
 					UIRoot.SendMessage("SetTutorial", ""+mTutorialStep);

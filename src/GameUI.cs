@@ -194,6 +194,7 @@ public class GameUI : MonoBehaviour
             {
                 Gaminfo.levelselect = 0;
             	SceneManager.LoadScene("menu");
+            	return;
             }
         }
         Debug.Log("levelselect=" + Gaminfo.levelselect);

@@ -113,8 +113,8 @@ public class Title : MonoBehaviour {
 		}
 		if (Input.touchCount > 0) {
 			Touch t = Input.GetTouch(0);
-			// Only a finished first touch advances to the menu, and only once ready.
-			if (bReady && t.phase == TouchPhase.Ended) {
+			// Only a finished first touch advances to the menu, and only once ready and prompted.
+			if (bReady && touch.activeSelf && t.phase == TouchPhase.Ended) {
 				SoundManager.instance.PlaySound (5);
 				SceneManager.LoadScene ("menu"); 
 			}

@@ -60,9 +60,14 @@ public class TitleTests : Play {
 	}
 
 	[Fact]
-	public void TouchOnceReadyOpensTheMenu() {
+	public void TouchOnceReadyAndSignedInOpensTheMenu() {
 		Open("title");
 		Engine.RunSeconds(3);
+		Tap(null);
+		Assert.Equal("title", Engine.sceneName);
+		Assert.True(Shown("Canvas/Title/GuestLogin"));
+
+		Click("Canvas/Title/GuestLogin");
 		Tap(null);
 		Assert.Equal("menu", Engine.sceneName);
 		Assert.True(Shown("Canvas/Gamemode/Menu1"));
