@@ -73,7 +73,7 @@ public class Ball3d : MonoBehaviour {
 		if(Gaminfo.levelselect == 0 && Gaminfo.stageselect == 0) {
 			isTutorial = true;
 			mTutorialStep = 0;
-			mTutorialDir = Gaminfo.td[Gaminfo.gamemode][mTutorialStep];
+			mTutorialDir = Gaminfo.tutorialDir[Gaminfo.gamemode][mTutorialStep];
 			UIRoot.SendMessage("SetTutorial", "0"); // tuto=0
 		}else{
 			isTutorial = false;
@@ -240,9 +240,9 @@ public class Ball3d : MonoBehaviour {
 					}
 				}
 
-				if(isTutorial && mTutorialStep < Gaminfo.td[Gaminfo.gamemode].Length - 1) {
+				if(isTutorial && mTutorialStep < Gaminfo.tutorialDir[Gaminfo.gamemode].Length - 1) {
 					mTutorialStep++;
-					mTutorialDir = Gaminfo.td[Gaminfo.gamemode][mTutorialStep];
+					mTutorialDir = Gaminfo.tutorialDir[Gaminfo.gamemode][mTutorialStep];
 					UIRoot.SendMessage("SetTutorial", ""+mTutorialStep);
 
 					if(Gaminfo.gamemode == 2 && mBallNo == 1) {
@@ -283,9 +283,9 @@ public class Ball3d : MonoBehaviour {
 					}
 				}
 
-				if(isTutorial && mTutorialStep < Gaminfo.td[Gaminfo.gamemode].Length - 1) {
+				if(isTutorial && mTutorialStep < Gaminfo.tutorialDir[Gaminfo.gamemode].Length - 1) {
 					mTutorialStep++;
-					mTutorialDir = Gaminfo.td[Gaminfo.gamemode][mTutorialStep];
+					mTutorialDir = Gaminfo.tutorialDir[Gaminfo.gamemode][mTutorialStep];
 					UIRoot.SendMessage("SetTutorial", ""+mTutorialStep);
 
 					if(Gaminfo.gamemode == 2 && mBallNo == 1) {
@@ -329,7 +329,7 @@ public class Ball3d : MonoBehaviour {
 	/// </summary>
 	public void TutorialSetup() {
 		mTutorialStep++;
-		mTutorialDir = Gaminfo.td[Gaminfo.gamemode][mTutorialStep];
+		mTutorialDir = Gaminfo.tutorialDir[Gaminfo.gamemode][mTutorialStep];
 	}
 
 	/// <summary>
@@ -899,7 +899,7 @@ public class Ball3d : MonoBehaviour {
 		
 		if(isTutorial) {
 			mTutorialStep++;
-			mTutorialDir = Gaminfo.td[Gaminfo.gamemode][mTutorialStep];
+			mTutorialDir = Gaminfo.tutorialDir[Gaminfo.gamemode][mTutorialStep];
 			UIRoot.SendMessage("SetTutorial", ""+mTutorialStep);
 		}
 		

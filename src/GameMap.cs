@@ -99,9 +99,10 @@ public class GameMap : MonoBehaviour {
 		Touch touch = Input.GetTouch(0);
 		RaycastHit hit;
 		if (touch.phase == TouchPhase.Began && Physics.Raycast(Camera.main.ScreenPointToRay(touch.position), out hit)) {
-			// The tutorial (level 1 stage 1) takes a tap only at its turn steps, the 0s that lead Gaminfo.td[4].
+			// The tutorial (level 1 stage 1) takes a tap only at its turn steps, the 0s that lead its
+			// Gaminfo.tutorialDir row.
 			bool tutorial = Gaminfo.levelselect == 0 && Gaminfo.stageselect == 0;
-			if (hit.transform.tag == "MovingWall" && (!tutorial || Gaminfo.td[4][mTurns] == 0)) {
+			if (hit.transform.tag == "MovingWall" && (!tutorial || Gaminfo.tutorialDir[Gaminfo.gamemode][mTurns] == 0)) {
 				mTurns++;
 				ball.GetComponent<Ball3d>().UpdateWall();
 				PlaceMovingWall();

@@ -186,11 +186,11 @@ public class GameUI : MonoBehaviour
 	public void goNext()
 	{
         Gaminfo.stageselect++;
-        if (Gaminfo.stageselect >= Gaminfo.gm[Gaminfo.gamemode][Gaminfo.levelselect])
+        if (Gaminfo.stageselect >= Gaminfo.stageCount[Gaminfo.gamemode][Gaminfo.levelselect])
         {
             Gaminfo.levelselect++;
             Gaminfo.stageselect = 0;
-            if (Gaminfo.levelselect >= Gaminfo.gm[Gaminfo.gamemode].Length)
+            if (Gaminfo.levelselect >= Gaminfo.stageCount[Gaminfo.gamemode].Length)
             {
                 Gaminfo.levelselect = 0;
             	SceneManager.LoadScene("menu");
@@ -199,9 +199,9 @@ public class GameUI : MonoBehaviour
         }
         Debug.Log("levelselect=" + Gaminfo.levelselect);
 		int level = 0;
-        for (int i = 0; i < Gaminfo.levelselect && i < Gaminfo.gm[Gaminfo.gamemode][Gaminfo.levelselect-1]; i++)
+        for (int i = 0; i < Gaminfo.levelselect && i < Gaminfo.stageCount[Gaminfo.gamemode][Gaminfo.levelselect-1]; i++)
         {
-            level += Gaminfo.gm[Gaminfo.gamemode][i];
+            level += Gaminfo.stageCount[Gaminfo.gamemode][i];
         }
         Gaminfo.mapno = string.Format("{0}", level + Gaminfo.stageselect );
         Debug.Log("mapno=" + Gaminfo.mapno);

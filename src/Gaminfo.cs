@@ -8,7 +8,7 @@ public static class Gaminfo
     public static int stageselect = 0;
 	public static string mapno = "0";
 	public static int[] openlevel = new int[6];
-	public static int[][] gm = new int[][]{
+	public static int[][] stageCount = new int[][]{
 		new int[] { 100,100,100,100,100,100,100,100,100,70 },
 		new int[] { 70,70,70,70,72 },
 		new int[] { 60,60,60,60,60,40 },
@@ -17,7 +17,7 @@ public static class Gaminfo
 		new int[] { 60,60,60,60,65}
 	}; // 10,5,6,10,5,5
 
-	public static int[][] td = new int[][]{
+	public static int[][] tutorialDir = new int[][]{
 		new int[] { 4,1,2,3,0 },
 		new int[] { 4,1,2,0,3,0 },
 		new int[] { 2,3,4,1,2,0 },

@@ -19,7 +19,7 @@ public class Levelselect : MonoBehaviour {
 		// Each row is 120 units tall plus a 40-unit bottom margin. For example 8 levels give
 		// 8*120+40 = 1000, which overflows the 725-unit view by 275, so the panel is extended
 		// downward by 275.
-		float panelheight = (Gaminfo.gm[Gaminfo.gamemode].Length * 120f) + 40f;// bottom margin=40
+		float panelheight = (Gaminfo.stageCount[Gaminfo.gamemode].Length * 120f) + 40f;// bottom margin=40
 		if (panelheight > 725f) {
 			float more = panelheight - 725f;
 			panelrt.sizeDelta = new Vector2(0f, more/2);
@@ -39,9 +39,9 @@ public class Levelselect : MonoBehaviour {
 		// finished, the last level stays open.
 		int openlevel = Gaminfo.openlevel[Gaminfo.gamemode];
 		int level = 0;
-		for (int i = 0; i < Gaminfo.gm[Gaminfo.gamemode].Length; i++) {
-			openlevel -= Gaminfo.gm[Gaminfo.gamemode][i];
-			if (openlevel<0 || i==Gaminfo.gm[Gaminfo.gamemode].Length-1) {
+		for (int i = 0; i < Gaminfo.stageCount[Gaminfo.gamemode].Length; i++) {
+			openlevel -= Gaminfo.stageCount[Gaminfo.gamemode][i];
+			if (openlevel<0 || i==Gaminfo.stageCount[Gaminfo.gamemode].Length-1) {
 				level = i; break;
 			}
 		}
@@ -58,7 +58,7 @@ public class Levelselect : MonoBehaviour {
 			Destroy(child.gameObject);
 		}
 
-		for (int i = 0; i < (Gaminfo.gm[Gaminfo.gamemode].Length); i++) {
+		for (int i = 0; i < (Gaminfo.stageCount[Gaminfo.gamemode].Length); i++) {
 			Debug.Log("i=" + i);
 			// create menu
 			Transform sMenuTransform = Instantiate(pbMenu, 
@@ -72,7 +72,7 @@ public class Levelselect : MonoBehaviour {
 			// After this subtraction openlevel holds the stages cleared inside level i, counted
 			// from the start of that level.
 			if (i>0) {
-				openlevel -= Gaminfo.gm[Gaminfo.gamemode][i-1];
+				openlevel -= Gaminfo.stageCount[Gaminfo.gamemode][i-1];
 			}
 
 			if (i<level) {
@@ -87,7 +87,7 @@ public class Levelselect : MonoBehaviour {
 
 				go = sMenuTransform.transform.Find("Progress").gameObject;
 				goText = go.GetComponent<Text>();
-				goText.text = string.Format("{0}/{1}", Gaminfo.gm[Gaminfo.gamemode][i], Gaminfo.gm[Gaminfo.gamemode][i]);
+				goText.text = string.Format("{0}/{1}", Gaminfo.stageCount[Gaminfo.gamemode][i], Gaminfo.stageCount[Gaminfo.gamemode][i]);
 
 				go = sMenuTransform.transform.Find("lock").gameObject;
 				go.SetActive(false);
@@ -101,14 +101,14 @@ public class Levelselect : MonoBehaviour {
 
 				go = sMenuTransform.transform.Find("Progress").gameObject;
 				goText = go.GetComponent<Text>();
-				goText.text = string.Format("{0}/{1}", openlevel, Gaminfo.gm[Gaminfo.gamemode][i]);
+				goText.text = string.Format("{0}/{1}", openlevel, Gaminfo.stageCount[Gaminfo.gamemode][i]);
 
 				go = sMenuTransform.transform.Find("lock").gameObject;
 				go.SetActive(false);
 			} else {
 				go = sMenuTransform.transform.Find("Progress").gameObject;
 				goText = go.GetComponent<Text>();
-				goText.text = string.Format("{0}/{1}", 0, Gaminfo.gm[Gaminfo.gamemode][i]);
+				goText.text = string.Format("{0}/{1}", 0, Gaminfo.stageCount[Gaminfo.gamemode][i]);
 			}
 		}
 	}

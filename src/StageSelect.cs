@@ -32,7 +32,7 @@ public class StageSelect : MonoBehaviour {
 
 		RectTransform panelRectTransform = panel.GetComponent<RectTransform>();
 		// Stage count of the chosen level; rows hold 4 stages, so 10 stages need 3 rows.
-		int size = Gaminfo.gm [Gaminfo.gamemode] [Gaminfo.levelselect];
+		int size = Gaminfo.stageCount [Gaminfo.gamemode] [Gaminfo.levelselect];
 		int vsize = size / 4;
 		if (size % 4 > 0) vsize++;
 
@@ -58,7 +58,7 @@ public class StageSelect : MonoBehaviour {
 		// cnt is the global index of this level's first stage, the sum of all earlier levels'
 		// stage counts.
 		for (int i=0;i< Gaminfo.levelselect;i++){
-			cnt += Gaminfo.gm [Gaminfo.gamemode] [i];
+			cnt += Gaminfo.stageCount [Gaminfo.gamemode] [i];
 		}
 		foreach (Transform child in panel.transform) {
 			Object.Destroy (child.gameObject);
@@ -135,8 +135,8 @@ public class StageSelect : MonoBehaviour {
 		Gaminfo.stageselect = System.Int32.Parse (sel);
 		Debug.Log ("startGame: Gaminfo.stageselect=" + Gaminfo.stageselect);
 		int cnt = 0;
-		for (int i=0;i< Gaminfo.levelselect && i < Gaminfo.gm [Gaminfo.gamemode] [Gaminfo.levelselect - 1];i++){
-			cnt += Gaminfo.gm [Gaminfo.gamemode] [i];
+		for (int i=0;i< Gaminfo.levelselect && i < Gaminfo.stageCount [Gaminfo.gamemode] [Gaminfo.levelselect - 1];i++){
+			cnt += Gaminfo.stageCount [Gaminfo.gamemode] [i];
 		}
 		// mapno is the global stage index across levels, passed as a string to the game scene.
 		Gaminfo.mapno = string.Format("{0}", cnt + Gaminfo.stageselect);

@@ -98,7 +98,7 @@ public class ModeTests : Play {
 	[InlineData(5)]
 	public void TutorialHandShowsEachMoveTakesOnlyThatMoveAndEndsInTheResult(int mode) {
 		Ball3d ball = StartGame(mode, 0);
-		int[] td = Gaminfo.td[mode];
+		int[] td = Gaminfo.tutorialDir[mode];
 		string first = mode == 2 ? "Ball2" : mode == 4 ? "Ball" : null;
 		Assert.True(Shown(UI + "Hand"));
 		Assert.Equal(td[0] == 0 ? 0 : (td[0] - 1) * 90, Engine.Path(UI + "Hand").transform.rotation.eulerAngles.z);
