@@ -6,13 +6,13 @@ public class AdManager : MonoBehaviour
 {
 	public static AdManager instance = null;
 
+	private BannerView mBannerView;
+	
 	/// <summary>
 	/// Banner load state returned by checkLoad: 0 while the request is pending, 1 once loaded, 2
 	/// after a failed load.
 	/// </summary>
-	private BannerView mBannerView;
-	
-	private int  isLoaded;
+	private int mBannerState;
 	private InterstitialAd mInterstitial;
 
 	//initiate on Start
@@ -29,7 +29,7 @@ public class AdManager : MonoBehaviour
 
 	public int checkLoad()
 	{
-		return isLoaded;
+		return mBannerState;
 	}
 
 	public void ShowBanner()
@@ -50,7 +50,7 @@ public class AdManager : MonoBehaviour
 		if (Gaminfo.asdfgh > 0)
 			return;
 		
-		isLoaded = 0;
+		mBannerState = 0;
 		// initialize banner viewer id
 		string adUnitId = "BANNER_AD_UNIT_ID";
 		// create a banner
@@ -69,13 +69,13 @@ public class AdManager : MonoBehaviour
 
 	public void HandleOnAdLoaded(object sender, EventArgs args)
 	{
-		isLoaded = 1;
+		mBannerState = 1;
 		Debug.Log("ad loaded!!");
 	}
 	
 	public void HandleOnAdFailedToLoad(object sender, AdFailedToLoadEventArgs args)
 	{
-		isLoaded = 2;
+		mBannerState = 2;
 	}
 
 	/// <summary>

@@ -236,7 +236,7 @@ public class GameUI : MonoBehaviour
 
     public void Gameover()
     {
-		int avg = 0;
+		int starCount = 0;
         SoundManager.instance.PlaySound(4);
         if (Gaminfo.openlevel[Gaminfo.gamemode] == System.Convert.ToInt32(Gaminfo.mapno) && Gaminfo.openlevel[Gaminfo.gamemode] < Gaminfo.maxLevel[Gaminfo.gamemode] )
         {
@@ -248,25 +248,25 @@ public class GameUI : MonoBehaviour
 			
 		if(elapsedTime <= gold)
 		{
-			avg = 3;
+			starCount = 3;
 		}
 		else if(elapsedTime > gold && elapsedTime <= gold * 2)
 		{
-			avg = 2;
+			starCount = 2;
 		}
 		else
 		{
-			avg = 1 ;
+			starCount = 1 ;
 		    }
 
         string key = string.Format("{0}_{1}", Gaminfo.gamemode, System.Convert.ToInt32(Gaminfo.mapno));
 		if ( PlayerPrefs.HasKey(key) )
         {
-            if (PlayerPrefs.GetInt(key) < avg) { PlayerPrefs.SetInt(key, avg); }
+            if (PlayerPrefs.GetInt(key) < starCount) { PlayerPrefs.SetInt(key, starCount); }
         }
         else
         {
-            PlayerPrefs.SetInt(key, avg);
+            PlayerPrefs.SetInt(key, starCount);
         }
 
         key = string.Format("T_{0}_{1}", Gaminfo.gamemode, System.Convert.ToInt32(Gaminfo.mapno));
@@ -284,9 +284,9 @@ public class GameUI : MonoBehaviour
         GameObject obj = result.transform.Find("window/Star2").gameObject;
         obj.SetActive(true);
         obj = result.transform.Find("window/Star1").gameObject;
-		if( avg < 2 ) { obj.SetActive(false); } else { obj.SetActive(true); }
+		if( starCount < 2 ) { obj.SetActive(false); } else { obj.SetActive(true); }
         obj = result.transform.Find("window/Star3").gameObject;
-		if( avg < 3 ) { obj.SetActive(false); } else { obj.SetActive(true); }
+		if( starCount < 3 ) { obj.SetActive(false); } else { obj.SetActive(true); }
 
         obj = result.transform.Find("window/TextBest").gameObject;
         Text txtR = obj.GetComponent<Text>();
