@@ -315,9 +315,7 @@ public class Ball3d : MonoBehaviour {
 					tStr += "_";
 				}
 				Vector2 tt = mMoveList[j + i];
-				int tmpx = (int)tt.x;
-				int tmxy = (int)tt.y;
-				tStr += string.Format("{0}_{1}", tmpx, tmxy);				
+				tStr += string.Format("{0}_{1}", (int)tt.x, (int)tt.y);
 			}
 			trailObj.SendMessage("TrailMove", tStr);
 		}
@@ -357,7 +355,7 @@ public class Ball3d : MonoBehaviour {
 		
 	void OnTriggerEnter(Collider col) {
 
-		if(Gaminfo.gamemode == 2) { // binary
+		if(Gaminfo.gamemode == 2) { // two
 			if(mBallNo == 0 && col.gameObject.tag == "Goal") {
 				SoundManager.instance.PlaySound (3);				
 				// The goal is lifted 1.5 before it is told to disappear.

@@ -31,8 +31,7 @@ public class Diamond : MonoBehaviour
         if (colors == null) {
             colors = new Color[rendererObjects.Length];
             for (var j = 0; j < rendererObjects.Length; j++) {
-                Renderer rendererObject = rendererObjects[j];
-                colors[j] = rendererObject.material.color;
+                colors[j] = rendererObjects[j].material.color;
             }
         }
 

@@ -110,7 +110,7 @@ public class StageSelect : MonoBehaviour {
 		// Scrolls so the row with the next playable stage is near the top; 9 open with 3 rows
 		// shows row 2.
 		int move = (Gaminfo.openlevel [Gaminfo.gamemode] - cnt)/4;
-		GameObject.Find ("Canvas/StageSelect/ScrollView").GetComponent<ScrollRect> ().verticalNormalizedPosition = 1.0f - (float)move/(float)vsize;
+		GameObject.Find ("Canvas/StageSelect/ScrollView").GetComponent<ScrollRect> ().verticalNormalizedPosition = 1.0f - (float)move/vsize;
 	}
 
 	void Update () {

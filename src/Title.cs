@@ -39,8 +39,7 @@ public class Title : MonoBehaviour {
 		} else {
 			// First launch picks Korean only when the device language is Korean, otherwise
 			// English, and saves the choice.
-			string mSystemLanguageName = Application.systemLanguage.ToString();
-			if (mSystemLanguageName == "Korean") {
+			if (Application.systemLanguage.ToString() == "Korean") {
 				Gaminfo.lang = 0;
 			} else {
 				Gaminfo.lang = 1;

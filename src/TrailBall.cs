@@ -90,8 +90,7 @@ public class TrailBall : MonoBehaviour {
 		mMoveList.Clear ();
 		// Pairs are stored in reverse, so the last pair in the string is visited first.
 		for (int i = mMoveCount-1; i >= 0; i--) {
-			Vector2 xy;
-			xy = new Vector2 ();
+			Vector2 xy = new Vector2 ();
 			xy.x = System.Convert.ToInt32 (words [i*2]);
 			xy.y = System.Convert.ToInt32 (words [i*2 + 1]);
 
