@@ -45,11 +45,11 @@ public class MapDesign {
 		// Assumes every top-level key is a stage entry.
 		mStageCount = dict.Count;
 		Debug.Log("mStageCount=" + mStageCount);
-		var maptype = dict["map"+no] as Dictionary<string, object>;
-		mName = maptype["name"] as string;
-		Debug.Log("name: " + mName + " type: " + maptype["name"].GetType());
-		mSizeX = System.Convert.ToInt32(maptype["width"]);
-		mSizeY = System.Convert.ToInt32(maptype["height"]);
+		var map = dict["map"+no] as Dictionary<string, object>;
+		mName = map["name"] as string;
+		Debug.Log("name: " + mName + " type: " + map["name"].GetType());
+		mSizeX = System.Convert.ToInt32(map["width"]);
+		mSizeY = System.Convert.ToInt32(map["height"]);
 		Debug.Log("width= " + mSizeX + " height=" + mSizeY);
 		// Only the width is published, so callers of Gaminfo.mapsize assume square maps.
 		Gaminfo.mapsize = mSizeX;
@@ -57,30 +57,30 @@ public class MapDesign {
 		// Trail maps have no start point; the "two" maps also carry a second one. Fields that are
 		// not read keep their values from an earlier load.
 		if (!mapType.Equals("trail")) {
-			mInitialPositionX = System.Convert.ToInt32(maptype["startX"]);
-			mInitialPositionY = System.Convert.ToInt32(maptype["startY"]);
+			mInitialPositionX = System.Convert.ToInt32(map["startX"]);
+			mInitialPositionY = System.Convert.ToInt32(map["startY"]);
 			Debug.Log("startX=" + mInitialPositionX + " startY=" + mInitialPositionY);
 		}
 		if (mapType.Equals("two")) {
-			mInitialPositionX2 = System.Convert.ToInt32(maptype["startX2"]);
-			mInitialPositionY2 = System.Convert.ToInt32(maptype["startY2"]);
+			mInitialPositionX2 = System.Convert.ToInt32(map["startX2"]);
+			mInitialPositionY2 = System.Convert.ToInt32(map["startY2"]);
 			Debug.Log("startX2=" + mInitialPositionX2 + " startY2=" + mInitialPositionY2);
 		}
 		
 		// Rows are indexed first, so the shape is [y][x], which matches getWalls(x, y).
-		var mapdesign = maptype["wall"] as List<object>;
-		mWalls = new int[mapdesign.Count][];
-		Debug.Log("wall: " + mapdesign.Count);
-		for(int i=0; i<mapdesign.Count; i++) {
-			var walldesign = mapdesign[i] as List <object>;
-			mWalls[i] = new int[walldesign.Count];
-			for(int j=0; j<walldesign.Count; j++) {
-				mWalls[i][j] = System.Convert.ToInt32(walldesign[j]);
+		var walldesign = map["wall"] as List<object>;
+		mWalls = new int[walldesign.Count][];
+		Debug.Log("wall: " + walldesign.Count);
+		for(int i=0; i<walldesign.Count; i++) {
+			var wallline = walldesign[i] as List <object>;
+			mWalls[i] = new int[wallline.Count];
+			for(int j=0; j<wallline.Count; j++) {
+				mWalls[i][j] = System.Convert.ToInt32(wallline[j]);
 				Debug.Log("wall: i=" + i + " j=" + j + " " + mWalls[i][j]);    
 			}
 		}
 		
-		var goaldesign = maptype["goal"] as List<object>;
+		var goaldesign = map["goal"] as List<object>;
 		mGoals = new int[goaldesign.Count][];
 		Debug.Log("goal: " + goaldesign.Count);
 		
@@ -101,7 +101,7 @@ public class MapDesign {
 		// mTrailPos is only set for trail maps; otherwise it keeps its previous value or stays
 		// null.
 		if (mapType.Equals("trail")) {
-			var trailPosDesign = maptype["trailpos"] as List<object>;
+			var trailPosDesign = map["trailpos"] as List<object>;
 			mTrailPos = new int[trailPosDesign.Count][];
 			for(int i=0; i<trailPosDesign.Count; i++) {
 				var trailPos = trailPosDesign[i] as List <object>;
