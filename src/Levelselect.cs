@@ -78,11 +78,11 @@ public class Levelselect : MonoBehaviour {
 			if (i<level) {
 				// A copy per iteration, so each click listener captures its own level index rather
 				// than the loop variable.
-				string level2 = string.Format("{0}", i);
+				string sel = string.Format("{0}", i);
 				EventTrigger trigger = sMenuTransform.GetComponent<EventTrigger>();
 				EventTrigger.Entry entry = new EventTrigger.Entry();
 				entry.eventID = EventTriggerType.PointerClick;
-				entry.callback.AddListener( (eventData) => { selectLv(level2); } );
+				entry.callback.AddListener( (eventData) => { selectLv(sel); } );
 				trigger.triggers.Add(entry);
 
 				go = sMenuTransform.transform.Find("Progress").gameObject;
@@ -92,11 +92,11 @@ public class Levelselect : MonoBehaviour {
 				go = sMenuTransform.transform.Find("lock").gameObject;
 				go.SetActive(false);
 			} else if (i==level) {
-				string level2 = string.Format("{0}", i);
+				string sel = string.Format("{0}", i);
 				EventTrigger trigger = sMenuTransform.GetComponent<EventTrigger>();
 				EventTrigger.Entry entry = new EventTrigger.Entry();
 				entry.eventID = EventTriggerType.PointerClick;
-				entry.callback.AddListener( (eventData) => { selectLv(level2); } );
+				entry.callback.AddListener( (eventData) => { selectLv(sel); } );
 				trigger.triggers.Add(entry);
 
 				go = sMenuTransform.transform.Find("Progress").gameObject;
